@@ -56,11 +56,10 @@ namespace KNmPrrepBD
             this.Set_Appserver(g_valueA, g_valueB);
             int _return = 0;
 
-            // If the login hits a communication error or timeout, ProgramLogin returns 0 rather
-            // than throwing. The retry below then runs on a channel that has not been logged in.
+            // A communication error or timeout during the login comes back as 1 with its text.
             _return = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
 
-            // The service reports a failed login as 1. Its error text becomes the COM error.
+            // A failed login is 1. Its error text becomes the COM error.
             if (_return == 1)
             {
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
@@ -452,17 +451,16 @@ namespace KNmPrrepBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                // Communication errors and timeouts come back as return 0 with the error text, so
-                // a caller that checks only for 1 cannot tell them apart from success.
+                // Communication errors and timeouts come back as 1 with the error text.
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;   
+                return 1;   
             }
             catch (System.TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError =  ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -680,17 +678,17 @@ namespace KNmPrrepBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                // As in ProgramLogin, transport errors return 0 with the error text instead of
+                // As in ProgramLogin, transport errors return 1 with the error text instead of
                 // throwing.
                 PDataOut = 0;
                 pStError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException ex)
             {
                 PDataOut = 0;
                 pStError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
