@@ -20,11 +20,12 @@ namespace Example
                 Print("Login data", data);
                 string providers = (string)server.AS_GetProviderNames();
                 Console.WriteLine("Providers: " + providers);
+                string first = providers.Split(',')[0];
 
                 int records;
                 object parameters = DBNull.Value;
                 object owner = null;
-                Print("Records of " + providers.Split(',')[0], server.AS_GetRecords(providers.Split(',')[0], -1, out records, 0, null, ref parameters, ref owner));
+                Print("Records of " + first, server.AS_GetRecords(first, -1, out records, 0, null, ref parameters, ref owner));
                 Console.WriteLine("Server date: " + server.BuscarFechaServidor());
             }
             server.Dispose();

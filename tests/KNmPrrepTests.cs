@@ -75,6 +75,7 @@ namespace Tests
         public void LoginGivesTheUsersDataOrTheErrorText()
         {
             KNmPrrep client = new KNmPrrep();
+            clients.Add(client);
             client.Set_Appserver("localhost", server.Port.ToString());
             object data;
             string error;
@@ -83,7 +84,6 @@ namespace Tests
             Assert.Equal(0, client.ProgramLogin(new object[] { "VENTAS", "ADMIN", "secret" }, out data, out error));
             Assert.Equal("Administrator", ((object[])((object[])data)[0])[2]);
             Assert.Equal(2, ((object[])((object[])data)[2]).Length);
-            client.Dispose();
         }
 
         [Fact]

@@ -73,14 +73,14 @@ namespace AppServer
 
         private static object[] Rows(string sql, object[] values, int count = -1)
         {
+            if (sql.Trim() == "")
+            {
+                // An empty statement reads no rows.
+                return new object[0];
+            }
             return Database(connection =>
             {
                 List<object> rows = new List<object>();
-                if (sql.Trim() == "")
-                {
-                    // An empty statement reads no rows.
-                    return rows.ToArray();
-                }
                 using (SqliteCommand command = Command(connection, sql, values))
                 using (SqliteDataReader reader = command.ExecuteReader())
                 {
