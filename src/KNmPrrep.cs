@@ -69,12 +69,17 @@ namespace KNmPrrepBD
 
         /// <summary>
         /// Stores the endpoint arguments so InicializaServer can rebuild the channel, then opens a
-        /// new one. The old channel is replaced without being closed.
+        /// new one. The old channel is aborted first, so its connection is released.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+
+            if (com != null)
+            {
+                ((System.ServiceModel.IClientChannel)com).Abort();
+            }
 
             this.com = new ServiceWrapper<ServiceReference.IDataService>(valueA, valueB).
             Channel;
