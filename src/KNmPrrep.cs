@@ -34,8 +34,8 @@ namespace KNmPrrepBD
         /// </summary>
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
 
 
         //CONSTRUCTOR
@@ -53,7 +53,7 @@ namespace KNmPrrepBD
         {
             // A faulted WCF channel cannot be reused, so a new one is created before logging in
             // again.
-            this.Set_Appserver(g_valueA, g_valueB);
+            this.Set_Appserver(g_host, g_port);
             int _return = 0;
 
             // A communication error or timeout during the login comes back as 1 with its text.
@@ -71,17 +71,17 @@ namespace KNmPrrepBD
         /// Stores the endpoint arguments so InicializaServer can rebuild the channel, then opens a
         /// new one. The old channel is aborted first, so its connection is released.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_host = host;
+            this.g_port = port;
 
             if (com != null)
             {
                 ((System.ServiceModel.IClientChannel)com).Abort();
             }
 
-            this.com = new ServiceWrapper<ServiceReference.IDataService>(valueA, valueB).
+            this.com = new ServiceWrapper<ServiceReference.IDataService>(host, port).
             Channel;
         }
 

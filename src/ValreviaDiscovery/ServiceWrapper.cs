@@ -9,15 +9,15 @@ namespace ValreviaDiscovery
     #region ServiceWrapper
     /// <summary>
     /// Opens a session-bound channel for the contract T to the application server at
-    /// net.tcp://valueA:valueB/ (valueA host, valueB port).
+    /// net.tcp://host:port/.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), "net.tcp://" + valueA + ":" + valueB + "/");
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), "net.tcp://" + host + ":" + port + "/");
             KnownTypesBehavior.Apply(factory.Endpoint);
             Channel = factory.CreateChannel();
         }
