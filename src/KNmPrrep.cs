@@ -40,7 +40,6 @@ namespace KNmPrrepBD
 
         //CONSTRUCTOR
         public KNmPrrep()
-            : base()
         {
         }
 
@@ -54,10 +53,9 @@ namespace KNmPrrepBD
             // A faulted WCF channel cannot be reused, so a new one is created before logging in
             // again.
             this.Set_Appserver(g_host, g_port);
-            int _return = 0;
 
             // A communication error or timeout during the login comes back as 1 with its text.
-            _return = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
+            int _return = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
 
             // A failed login is 1. Its error text becomes the COM error.
             if (_return == 1)
@@ -190,7 +188,7 @@ namespace KNmPrrepBD
             // object[].
             if (Params is object[] && !(Params is DBNull))
             {
-                _arrParams = (object[])(Params);
+                _arrParams = (object[])Params;
             }
             else
             {
@@ -254,7 +252,7 @@ namespace KNmPrrepBD
             // before the try. It reaches COM as a plain .NET exception.
             if (!(Data is DBNull))
             {
-                _arrParams = (object[])(Data);
+                _arrParams = (object[])Data;
             }
             else
             {
@@ -519,8 +517,7 @@ namespace KNmPrrepBD
         {
             try
             {
-                DateTime _returnValue = com.BuscarFechaServidor();
-                return _returnValue;
+                return com.BuscarFechaServidor();
             }
 
             catch (System.ServiceModel.FaultException ex)
@@ -594,9 +591,7 @@ namespace KNmPrrepBD
         {
             try
             {
-                object[] arrRegistroHisInserc = (object[])pDataIN;
-                int IntExito = com.GenerarRMT(arrRegistroHisInserc);
-                return IntExito;
+                return com.GenerarRMT((object[])pDataIN);
             }
 
             catch (System.ServiceModel.FaultException ex)
@@ -620,8 +615,7 @@ namespace KNmPrrepBD
         {
             try
             {
-                object[] pPointer = (object[])pDataIN;
-                com.AsignaEmpresa(pPointer);
+                com.AsignaEmpresa((object[])pDataIN);
             }
 
             catch (System.ServiceModel.FaultException ex)
