@@ -184,9 +184,7 @@ namespace KNmPrrepBD
 
 
             object[] _arrParams;
-            // The DBNull test is always true here, because a DBNull value can never also be
-            // object[].
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 _arrParams = (object[])Params;
             }
